@@ -14,9 +14,9 @@ namespace GameStateManagement
     {
         #region Fields
 
-        ContentManager content;
+        protected ContentManager content;
 
-        Texture2D backgroundTexture;
+        protected Texture2D backgroundTexture;
 
         #endregion
 
@@ -106,7 +106,7 @@ namespace GameStateManagement
             // Fade the image in/out when this screen appears/exits.
             byte fade = TransitionAlpha;
 
-            spriteBatch.Begin(SpriteBlendMode.None);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Opaque);
             spriteBatch.Draw(backgroundTexture, fullscreen, new Color(fade, fade, fade));
             spriteBatch.End();
         }

@@ -95,7 +95,7 @@ namespace GameStateManagement
             Rectangle msgBounds = new Rectangle(1080 - ((int)msgPos.X + 64), 100, (int)msgPos.X + 64, (int)msgPos.Y + 32);
             // Only the alpha follows the transition, so the box and text fade in and out together
             // over 0.2 seconds.
-            Color colour = new Color(255, 255, 255, TransitionAlpha);
+            Color colour = new Color(255, 255, 255, (int)TransitionAlpha);
 
             spriteBatch.Begin();
 

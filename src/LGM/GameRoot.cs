@@ -1,6 +1,7 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.GamerServices;
 using GameStateManagement;
 
 namespace LGM
@@ -23,6 +24,10 @@ namespace LGM
 
             graphics.PreferredBackBufferWidth = 1280;
             graphics.PreferredBackBufferHeight = 720;
+
+            // The guide's stand-in completes the storage selector from this component, on a later
+            // frame than the screens open it.
+            Components.Add(new GamerServicesComponent(this));
 
             screenManager = new ScreenManager(this);
             Components.Add(screenManager);

@@ -268,7 +268,7 @@ namespace LGM_Game
         {
             switch (avatar.status)
             {
-                case Avatar.AvatarStatus.Walk:
+                case Avatar.AvatarStatus.Drill:
                     // Drilling: the terrain is carved every frame at a fixed offset (13, 35) from
                     // the sprite, which is roughly under the alien's feet.
                     actionSprites[this.selectedAction].Position = position;
@@ -282,15 +282,15 @@ namespace LGM_Game
                     d.deform = tex;
                     map.DeformLevel(d, scene.mapSpriteBatch);
                     break;
-                case Avatar.AvatarStatus.FutureBlock:
+                case Avatar.AvatarStatus.Block:
                     actionSprites[this.selectedAction].Position = position;
                     actionSprites[selectedAction].Update(gameTime);
                     break;
-                case Avatar.AvatarStatus.ExplodeStep:
+                case Avatar.AvatarStatus.Explode:
                     avatar.updateAvatarPosition(gameTime);
                     walkSprite.Position = position;
                     walkSprite.Update(gameTime);
-                    // The fuse shrinks only while walking in ExplodeStep. The drawn countdown
+                    // The fuse shrinks only while walking in Explode. The drawn countdown
                     // shows Seconds + 1, so 2.4 s remaining displays "3".
                     fuse -= gameTime.ElapsedGameTime;
                     if (fuse <= TimeSpan.Zero)
@@ -383,12 +383,12 @@ namespace LGM_Game
                         rocketInstance.Play();
                     }
                     break;
-                case Avatar.AvatarStatus.ClimbStep:
+                case Avatar.AvatarStatus.Climb:
                     avatar.updateAvatarPosition(gameTime);
                     walkClimbSprite.Position = position;
                     walkClimbSprite.Update(gameTime);
                     break;
-                case Avatar.AvatarStatus.Climb:
+                case Avatar.AvatarStatus.Climbing:
                     actionSprites[this.selectedAction].Position = position;
                     actionSprites[selectedAction].Update(gameTime);
                     if (climbInstance == null)
@@ -428,7 +428,7 @@ namespace LGM_Game
                         brickSprite.Animations["Brick"].Reset();
 
 
-                        Vector2 v = new Vector2(brickSprite.Position.X, brickSprite.Position.Y);
+                        v = new Vector2(brickSprite.Position.X, brickSprite.Position.Y);
                         scene.bricks.Add(v);
                         // Fills a 32x3 strip of terrain offset (9, 25) from the brick sprite, so
                         // the next step can stand on it.
@@ -477,7 +477,7 @@ namespace LGM_Game
             Vector3 direction = new Vector3();
             switch (avatar.status)
             {
-                case Avatar.AvatarStatus.Walk:
+                case Avatar.AvatarStatus.Drill:
                     // While the ground is solid under a drilling alien, no movement occurs. After
                     // 20 such frames the drill is treated as finished, since the cut depth is
                     // forced past 50.
@@ -504,7 +504,7 @@ namespace LGM_Game
                         avatar.walkSprite.Position = avatar.getActionPositionReferece();
                     }
                     break;
-                case Avatar.AvatarStatus.ClimbStep:
+                case Avatar.AvatarStatus.Climbing:
                     // A climb rises 0.3 px per frame until the terrain is no longer above the
                     // alien, then steps one unit forward and ends.
                     if (avatar.mapTerrainHeight < avatar.getHeight())
@@ -524,7 +524,7 @@ namespace LGM_Game
                         avatar.walkSprite.Position = avatar.getActionPositionReferece();
                     }
                     break;
-                case Avatar.AvatarStatus.Jetpack:
+                case Avatar.AvatarStatus.Jetpacking:
                     // A jetpack stage moves +1 in Y each frame while the terrain height exceeds
                     // the avatar height.
                     if (avatar.mapTerrainHeight > avatar.getHeight())
@@ -550,7 +550,7 @@ namespace LGM_Game
                         }
                     }
                     break;
-                case Avatar.AvatarStatus.Fall:
+                case Avatar.AvatarStatus.Falling:
                      if(!avatar.grounded)
                      {
                          // Gravity of 0.5 px per frame per frame. Horizontal speed is zeroed so
@@ -612,13 +612,13 @@ namespace LGM_Game
         {
             switch (avatar.status)
             {
-                case Avatar.AvatarStatus.Walk:
+                case Avatar.AvatarStatus.Drill:
                     actionSprites[this.selectedAction].Draw(spriteBatch, scale, flip);
                     break;
-                case Avatar.AvatarStatus.FutureBlock:
+                case Avatar.AvatarStatus.Block:
                     actionSprites[this.selectedAction].Draw(spriteBatch, scale, flip);
                     break;
-                case Avatar.AvatarStatus.ExplodeStep:
+                case Avatar.AvatarStatus.Explode:
                     // The countdown is drawn just above the alien, in red.
                     spriteBatch.DrawString(infoFont,(fuse.Seconds+1).ToString(), new Vector2((int)avatar.position.X+5, (int)avatar.position.Y-10), Color.Red);
                     walkSprite.Draw(spriteBatch, scale, flip);
@@ -636,10 +636,10 @@ namespace LGM_Game
                 case Avatar.AvatarStatus.Jetpacking:
                     actionSprites[this.selectedAction].Draw(spriteBatch, scale, flip);
                     break;
-                case Avatar.AvatarStatus.ClimbStep:
+                case Avatar.AvatarStatus.Climb:
                     walkClimbSprite.Draw(spriteBatch, scale, flip);
                     break;
-                case Avatar.AvatarStatus.Climb:
+                case Avatar.AvatarStatus.Climbing:
                     actionSprites[this.selectedAction].Draw(spriteBatch, scale, flip);
                     break;
                 case Avatar.AvatarStatus.Build:
@@ -649,7 +649,7 @@ namespace LGM_Game
                 case Avatar.AvatarStatus.BuildStep:
                     walkSprite.Draw(spriteBatch, scale, flip);
                     break;
-                case Avatar.AvatarStatus.Fall:
+                case Avatar.AvatarStatus.Falling:
                     avatar.fallSprite.Position = new Vector2(avatar.torsoBounds.Min.X-15, avatar.torsoBounds.Min.Y);
                     avatar.fallSprite.Draw(spriteBatch, scale, flip);
                     break;

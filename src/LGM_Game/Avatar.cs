@@ -278,7 +278,10 @@ namespace LGM_Game
                 status = AvatarStatus.Saved;
                 scene.saveAlien();
             }
-            teleLocation = map.checkTeleport(torsoBounds);
+            // The pad is not asked again while the alien dematerialises on it, so each trip takes
+            // the pad's next destination once.
+            if (status != AvatarStatus.Dematerialise)
+                teleLocation = map.checkTeleport(torsoBounds);
             // Zero means no teleport. Because of this, a teleport target at exactly (0,0) can
             // never be used.
             if (teleLocation != Vector2.Zero)

@@ -350,10 +350,9 @@ namespace LGM_Game
                     { selectedIndex = changeAction(selectedIndex, 4); }
                     if (angle >= -68f && angle <= -24f)
                     { selectedIndex = changeAction(selectedIndex, 5); }
-                    // This sector maps to 5 like the one above, so action 6 can be reached only
-                    // from positive angles.
+                    // Straight up, left of centre: the same icon as the 0..23 sector.
                     if (angle >= -23f && angle <= -1f)
-                    { selectedIndex = changeAction(selectedIndex, 5); }
+                    { selectedIndex = changeAction(selectedIndex, 6); }
                 }
             }
             else

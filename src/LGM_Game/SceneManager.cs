@@ -54,8 +54,6 @@ namespace LGM_Game
         Texture2D background;
         public SpriteBatch mapSpriteBatch;
         RenderTarget2D target;
-        DepthStencilBuffer targetBuffer;
-        DepthStencilBuffer screenBuffer;
 
         Effect effect;
         RenderTarget2D shaderRenderTarget;
@@ -100,7 +98,7 @@ namespace LGM_Game
             mapSpriteBatch = new SpriteBatch(device);
             device.Clear(Color.Black);
             target = new RenderTarget2D(mapSpriteBatch.GraphicsDevice, device.PresentationParameters.BackBufferWidth,
-                      device.PresentationParameters.BackBufferHeight, 0, SurfaceFormat.Color);
+                      device.PresentationParameters.BackBufferHeight);
             levels = new Levels();
             bricks = new List<Vector2>();
         }
@@ -207,16 +205,14 @@ namespace LGM_Game
             this.brickTex = content.Load<Texture2D>("deforms/brick");
 
             shaderRenderTarget = new RenderTarget2D(graphicsDevice, graphicsDevice.PresentationParameters.BackBufferWidth,
-                      graphicsDevice.PresentationParameters.BackBufferHeight, 1, graphicsDevice.PresentationParameters.BackBufferFormat,
-                      graphicsDevice.PresentationParameters.MultiSampleType, graphicsDevice.PresentationParameters.MultiSampleQuality);
+                      graphicsDevice.PresentationParameters.BackBufferHeight, false, graphicsDevice.PresentationParameters.BackBufferFormat,
+                      DepthFormat.None, graphicsDevice.PresentationParameters.MultiSampleCount, RenderTargetUsage.DiscardContents);
             
 
             // The deformation target and texture are map-sized, not screen-sized, so deformations
             // use map coordinates.
-            target = new RenderTarget2D(mapSpriteBatch.GraphicsDevice, (int)(map.width), (int)(map.height), 0, SurfaceFormat.Color);
-            deformScene = new Texture2D(graphicsDevice, (int)(map.width), (int)(map.height), 1, TextureUsage.None, shaderRenderTarget.Format);
-            
-            targetBuffer = CreateDepthStencil(target);
+            target = new RenderTarget2D(mapSpriteBatch.GraphicsDevice, (int)(map.width), (int)(map.height));
+            deformScene = new RenderTarget2D(graphicsDevice, (int)(map.width), (int)(map.height), false, shaderRenderTarget.Format, DepthFormat.None);
         }
 
         public Texture2D getDeformTexture(int index)
@@ -607,13 +603,9 @@ namespace LGM_Game
             // first so earlier damage is kept.
             if (this.map.deformations.Count > 0)
             {
-                // The back buffer's depth buffer is swapped for one sized to the map-sized target
-                // while rendering into it, then restored before drawing to the screen.
-                screenBuffer = graphicsDevice.DepthStencilBuffer;
-                graphicsDevice.DepthStencilBuffer = targetBuffer;
-                device.SetRenderTarget(0, target);
+                device.SetRenderTarget(target);
                 device.Clear(Color.Black);
-                spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, Matrix.Identity);
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, null, null, null, null, Matrix.Identity);
                 spriteBatch.Draw(deformScene, Vector2.Zero, Color.White);
                 foreach (Deformation deform in this.map.deformations)
                 {
@@ -621,29 +613,26 @@ namespace LGM_Game
                 }
                 this.map.deformations.Clear();
                 spriteBatch.End();
-                device.SetRenderTarget(0, null);
-                // The texture from the render target replaces deformScene and is passed to the
-                // effect as "deformTexture" when the terrain is drawn.
-                deformScene = target.GetTexture();
-                graphicsDevice.DepthStencilBuffer = screenBuffer;
+                device.SetRenderTarget(null);
+                // The render target becomes deformScene, passed to the effect as "deformTexture"
+                // when the terrain is drawn; the old deformScene is the next frame's target, as a
+                // target is never drawn into itself.
+                Texture2D drawn = target;
+                target = (RenderTarget2D)deformScene;
+                deformScene = drawn;
                 device.Clear(Color.Black);
             }
 
-            spriteBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Deferred, SaveStateMode.None, cameraTranslation);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Opaque, null, null, null, null, cameraTranslation);
             spriteBatch.Draw(background, Vector2.Zero, Color.White);
             spriteBatch.End();
 
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, cameraTranslation);
-            effect.Begin();
-
-            effect.CurrentTechnique.Passes[0].Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, null, null, null, effect, cameraTranslation);
             effect.Parameters["deformTexture"].SetValue(deformScene);
             spriteBatch.Draw(this.map.mapTex, Vector2.Zero, Color.White);
                 
             spriteBatch.End();
-            effect.CurrentTechnique.Passes[0].End();
-            effect.End();
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, cameraTranslation);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, null, null, null, null, cameraTranslation);
 
             // Doors are drawn 50 pixels left of and 20 pixels above the spawn and exit points at
             // quarter scale.
@@ -703,7 +692,7 @@ namespace LGM_Game
             spriteBatch.End();
 
             // HUD is drawn without the camera matrix so it stays fixed on screen.
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
             this.hud.drawActions(spriteBatch);
             this.hud.drawScoreConsole(spriteBatch);
             this.hud.drawSafeArea(spriteBatch);
@@ -755,29 +744,6 @@ namespace LGM_Game
             alien_sfx[8] = content.Load<SoundEffect>("Audio/dematerialise");
             alien_sfx[9] = content.Load<SoundEffect>("Audio/materialise");
             alien_sfx[10] = content.Load<SoundEffect>("Audio/uho"); ;
-        }
-
-        /// <summary>
-        /// Retries until the depth buffer is created, swallowing every exception; if creation keeps
-        /// failing this never returns. The buffer matches the target's size and multisampling and
-        /// uses the device's current depth format.
-        /// </summary>
-        private static DepthStencilBuffer CreateDepthStencil(RenderTarget2D target)
-        {
-            DepthStencilBuffer stencil = null;
-            do
-            {
-                try
-                {
-                    stencil = new DepthStencilBuffer(target.GraphicsDevice, target.Width,
-                      target.Height, target.GraphicsDevice.DepthStencilBuffer.Format,
-                      target.MultiSampleType, target.MultiSampleQuality);
-                }
-                catch { }
-            }
-            while (stencil == null);
-
-            return stencil;
         }
 
         bool checkSignedIn(PlayerIndex activePlayer)

@@ -35,7 +35,7 @@ namespace ParticleSystem
             maxRotationSpeed = 5.0f;
 
             // Additive blending is very good at making things glow.
-            spriteBlendMode = SpriteBlendMode.Additive;
+            spriteBlendMode = BlendState.Additive;
         }
         protected override void InitializeParticle(Particle p, Vector2 where)
         {
@@ -77,7 +77,47 @@ namespace ParticleSystem
             maxRotationSpeed = -5.0f;
 
             // Additive blending is very good at making things glow.
-            spriteBlendMode = SpriteBlendMode.Additive;
+            spriteBlendMode = BlendState.Additive;
+        }
+        protected override void InitializeParticle(Particle p, Vector2 where)
+        {
+            base.InitializeParticle(p, where);
+
+            // Slow the particle so that it comes to rest at the end of its lifetime.
+            p.Acceleration = -p.Velocity / p.Lifetime;
+        }
+    }
+    public class LGM_BodyParticleSystem : ParticleSystem
+    {
+        public LGM_BodyParticleSystem(int howManyEffects)
+            : base(howManyEffects)
+        { }
+
+
+        protected override void InitializeConstants()
+        {
+            textureFilename = "Particles/body";
+
+            minInitialSpeed = 40;
+            maxInitialSpeed = 200.0f;
+
+            minAcceleration = 00.0f;
+            maxAcceleration = 00.0f;
+
+            minLifetime = 0.7f;
+            maxLifetime = 1.0f;
+
+            minScale = 0.25f;
+            maxScale = 0.25f;
+
+            // One body per burst.
+            minNumParticles = 1;
+            maxNumParticles = 1;
+
+            minRotationSpeed = 5.0f;
+            maxRotationSpeed = 5.0f;
+
+            spriteBlendMode = BlendState.Opaque;
         }
         protected override void InitializeParticle(Particle p, Vector2 where)
         {

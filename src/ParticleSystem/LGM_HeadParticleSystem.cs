@@ -30,7 +30,7 @@ namespace ParticleSystem
             minRotationSpeed = -5f;
             maxRotationSpeed = -5f;
 
-            spriteBlendMode = SpriteBlendMode.None;
+            spriteBlendMode = BlendState.Opaque;
         }
 
         protected override void InitializeParticle(Particle p, Vector2 where)

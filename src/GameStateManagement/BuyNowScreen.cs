@@ -1,0 +1,22 @@
+using Microsoft.Xna.Framework.GamerServices;
+
+namespace GameStateManagement
+{
+    /// <summary>
+    /// Shown instead of the exit confirmation in trial mode: A opens the marketplace for a player
+    /// allowed to buy, B leaves the game.
+    /// </summary>
+    class BuyNowScreen : TipScreen
+    {
+        public BuyNowScreen()
+            : base("Unlock every level with the full game!\nA button = buy\nB button = exit", false)
+        {
+            Accepted += (sender, e) =>
+            {
+                if (e.PlayerIndex.CanBuyGame())
+                    Guide.ShowMarketplace(e.PlayerIndex);
+            };
+            Cancelled += (sender, e) => ScreenManager.Game.Exit();
+        }
+    }
+}
