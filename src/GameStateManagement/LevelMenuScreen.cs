@@ -296,7 +296,7 @@ namespace GameStateManagement
                 position2.X += transitionOffset * 512;
             }
 
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             // Splits the entries into columns. With numberOfLevels 20, the left column holds 0 to
             // 10 and the right holds 11 to 20.

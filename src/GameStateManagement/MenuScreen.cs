@@ -117,7 +117,8 @@ namespace GameStateManagement
             else
                 position.X += transitionOffset * 512;
 
-            spriteBatch.Begin();
+            // Entries fade by their colour's alpha, as XNA 3.1 blended.
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             for (int i = 0; i < menuEntries.Count; i++)
             {
