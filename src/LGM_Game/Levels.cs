@@ -24,7 +24,7 @@ namespace LGM_Game
             levels.Add(new Level("Going Down", "Maps/level3", "Backgrounds/cave", 100, 460, 1100, 580,
                 6, 4, 3, Avatar.AvatarOrientation.Right, new int[] { 6, 1, 0, 0, 0, 0, 0 }));
             levels.Add(new Level("Mind the Gap", "Maps/level4", "Backgrounds/sky", 100, 560, 1050, 560,
-                5, 3, 4, Avatar.AvatarOrientation.Right, new int[] { 0, 0, 0, 0, 0, 0, 5 }));
+                8, 4, 6, Avatar.AvatarOrientation.Right, new int[] { 0, 0, 0, 0, 0, 0, 3 }));
             levels.Add(new Level("Stop Right There", "Maps/level5", "Backgrounds/dusk", 640, 560, 150, 560,
                 8, 5, 3, Avatar.AvatarOrientation.Right, new int[] { 0, 2, 1, 0, 0, 0, 0 }));
             levels.Add(new Level("Rocket Man", "Maps/level6", "Backgrounds/dusk", 100, 260, 1100, 580,
@@ -35,7 +35,7 @@ namespace LGM_Game
             levels.Add(new Level("Up and Over", "Maps/level8", "Backgrounds/sky", 100, 560, 1100, 560,
                 5, 4, 3, Avatar.AvatarOrientation.Right, new int[] { 0, 0, 0, 2, 0, 10, 0 }));
             levels.Add(new Level("Dig and Bridge", "Maps/level9", "Backgrounds/cave", 100, 460, 1700, 580,
-                6, 4, 3, Avatar.AvatarOrientation.Right, new int[] { 4, 0, 0, 0, 0, 0, 3 }));
+                8, 4, 5, Avatar.AvatarOrientation.Right, new int[] { 4, 0, 0, 0, 0, 0, 3 }));
             levels.Add(new Level("Blast Through", "Maps/level10", "Backgrounds/dusk", 100, 560, 1050, 560,
                 6, 4, 3, Avatar.AvatarOrientation.Right, new int[] { 0, 0, 3, 2, 0, 2, 0 }));
             levels.Add(new Level("Long Walk", "Maps/level11", "Backgrounds/sky", 1000, 560, 2300, 600,
@@ -46,7 +46,7 @@ namespace LGM_Game
             levels.Add(new Level("Leap of Faith", "Maps/level13", "Backgrounds/dusk", 100, 310, 1100, 580,
                 6, 4, 3, Avatar.AvatarOrientation.Right, new int[] { 0, 0, 0, 0, 6, 0, 0 }));
             levels.Add(new Level("Blocker Bridge", "Maps/level14", "Backgrounds/sky", 640, 560, 100, 560,
-                8, 4, 3, Avatar.AvatarOrientation.Right, new int[] { 0, 2, 1, 0, 0, 0, 3 }));
+                10, 4, 5, Avatar.AvatarOrientation.Right, new int[] { 0, 2, 1, 0, 0, 0, 3 }));
             levels.Add(new Level("Deep Drill", "Maps/level15", "Backgrounds/cave", 100, 360, 1150, 580,
                 6, 4, 3, Avatar.AvatarOrientation.Right, new int[] { 12, 0, 0, 0, 0, 0, 0 }));
             levels.Add(new Level("Climbing Wall", "Maps/level16", "Backgrounds/dusk", 100, 560, 1050, 560,

@@ -52,12 +52,13 @@ namespace LGM.Tests
             return input;
         }
 
-        public static T Field<T>(object owner, string name) =>
-            (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance)
-                .GetValue(owner);
+        static FieldInfo FindField(Type type, string name) =>
+            type.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance)
+            ?? FindField(type.BaseType, name);
+
+        public static T Field<T>(object owner, string name) => (T)FindField(owner.GetType(), name).GetValue(owner);
 
         public static void SetField(object owner, string name, object value) =>
-            owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance)
-                .SetValue(owner, value);
+            FindField(owner.GetType(), name).SetValue(owner, value);
     }
 }
