@@ -36,8 +36,9 @@ namespace LGM_Game
                 5, 4, 3, Avatar.AvatarOrientation.Right, new int[] { 0, 0, 0, 2, 0, 10, 0 }));
             levels.Add(new Level("Dig and Bridge", "Maps/level9", "Backgrounds/cave", 100, 460, 1700, 580,
                 8, 4, 5, Avatar.AvatarOrientation.Right, new int[] { 4, 0, 0, 0, 0, 0, 3 }));
-            levels.Add(new Level("Blast Through", "Maps/level10", "Backgrounds/dusk", 100, 560, 1050, 560,
+            levels.Add(new Level("Blast Through", "Maps/level10", "Backgrounds/dusk", 100, 560, 1750, 560,
                 6, 4, 3, Avatar.AvatarOrientation.Right, new int[] { 0, 0, 3, 2, 0, 2, 0 }));
+            levels[10]._teleporters = new Teleporter[] { telepad(new Vector2(900, 560), new Vector2(1500, 556), new Vector2(1550, 556)) };
             levels.Add(new Level("Long Walk", "Maps/level11", "Backgrounds/sky", 1000, 560, 2300, 600,
                 8, 6, 4, Avatar.AvatarOrientation.Right, new int[] { 2, 2, 2, 2, 2, 2, 2 }));
             levels.Add(new Level("Other Way Round", "Maps/level12", "Backgrounds/cave", 1700, 560, 200, 560,
