@@ -87,18 +87,6 @@ namespace GameStateManagement
             OnCancel(e.PlayerIndex);
         }
 
-        public override void Update(GameTime gameTime, bool otherScreenHasFocus,
-                                                       bool coveredByOtherScreen)
-        {
-            base.Update(gameTime, otherScreenHasFocus, coveredByOtherScreen);
-
-            for (int i = 0; i < menuEntries.Count; i++)
-            {
-                bool isSelected = IsActive && (i == selectedEntry);
-                menuEntries[i].Update(this, isSelected, gameTime);
-            }
-        }
-
         /// <summary>
         /// Draws the entries in a column under the title; they slide in from the left and out to
         /// the right.
