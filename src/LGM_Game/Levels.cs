@@ -53,7 +53,7 @@ namespace LGM_Game
             levels.Add(new Level("Climbing Wall", "Maps/level16", "Backgrounds/dusk", 100, 560, 1050, 560,
                 5, 4, 3, Avatar.AvatarOrientation.Right, new int[] { 0, 0, 0, 0, 0, 5, 0 }));
             levels.Add(new Level("Stairway", "Maps/level17", "Backgrounds/sky", 100, 560, 1600, 470,
-                5, 3, 4, Avatar.AvatarOrientation.Right, new int[] { 0, 0, 0, 0, 0, 10, 3 }));
+                5, 3, 4, Avatar.AvatarOrientation.Right, new int[] { 0, 0, 0, 0, 0, 15, 3 }));
             levels.Add(new Level("Tunnel Vision", "Maps/level18", "Backgrounds/cave", 100, 560, 1600, 560,
                 6, 4, 3, Avatar.AvatarOrientation.Right, new int[] { 0, 0, 0, 2, 0, 4, 0 }));
             levels.Add(new Level("All Together", "Maps/level19", "Backgrounds/dusk", 100, 360, 2200, 560,

@@ -50,6 +50,8 @@ namespace LGM.Tests
                 var step = TimeSpan.FromTicks(166667);
                 total += step;
                 Scene.updateScene(new GameTime(total, step));
+                // As the game loop does each frame: finished sounds go back to the pool.
+                FrameworkDispatcher.Update();
             }
         }
 
@@ -83,6 +85,9 @@ namespace LGM.Tests
         /// <summary>Puts the cursor on the alien and presses A, as a player aiming with the stick.</summary>
         public void Aim(Avatar alien, Buttons buttons = Buttons.A)
         {
+            float camera = MathHelper.Clamp(640 - alien.position.X, 1280 - Map.width, 0);
+            Helpers.SetField(Scene, "cameraOffset", camera);
+            Controller.offset = (int)camera;
             Helpers.SetField(Controller, "cursorPosition", alien.position - new Vector2(12, 8));
             Pad(buttons);
             Frames(1);
