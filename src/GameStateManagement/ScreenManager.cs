@@ -173,10 +173,12 @@ namespace GameStateManagement
             {
                 if (screens[i] is BackgroundScreen)
                 {
-                    RemoveScreen(screens[i]);
-                    AddScreen(new BackgroundScreen(background), null);
-                    screens.Insert(i, screens[screens.Count - 1]);
-                    screens.RemoveAt(screens.Count - 1);
+                    if (isInitialized)
+                        screens[i].UnloadContent();
+                    screens[i] = new BackgroundScreen(background);
+                    screens[i].ScreenManager = this;
+                    if (isInitialized)
+                        screens[i].LoadContent();
                     return;
                 }
             }
