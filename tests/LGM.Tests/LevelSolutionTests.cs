@@ -57,11 +57,11 @@ namespace LGM.Tests
                         play.Aim(play.First);
                     foreach (Avatar alien in play.Aliens.Where(a => a != null && a.status == Status.Walk && !a.actionRunning()))
                     {
-                        int r = System.Array.FindIndex(rules, rule =>
-                            !(rule.Once && done.Contains(System.Array.IndexOf(rules, rule))) &&
-                            (alien.avatarOrientation == Avatar.AvatarOrientation.Left) == rule.Left &&
-                            alien.position.X >= rule.From && alien.position.X <= rule.To &&
-                            alien.position.Y >= rule.MinY && alien.position.Y <= rule.MaxY);
+                        int r = Enumerable.Range(0, rules.Length).FirstOrDefault(i =>
+                            !(rules[i].Once && done.Contains(i)) &&
+                            (alien.avatarOrientation == Avatar.AvatarOrientation.Left) == rules[i].Left &&
+                            alien.position.X >= rules[i].From && alien.position.X <= rules[i].To &&
+                            alien.position.Y >= rules[i].MinY && alien.position.Y <= rules[i].MaxY, -1);
                         if (r >= 0 && given.Add((alien, r)))
                         {
                             play.Give(alien, rules[r].Action);
