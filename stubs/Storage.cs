@@ -21,7 +21,8 @@ namespace Microsoft.Xna.Framework.Storage
         internal StorageContainer(string titleName)
         {
             Path = System.IO.Path.Combine(
-                Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "LGM", titleName);
+                Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData,
+                                          Environment.SpecialFolderOption.Create), "LGM", titleName);
             Directory.CreateDirectory(Path);
         }
 
