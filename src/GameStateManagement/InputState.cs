@@ -25,7 +25,7 @@ namespace GameStateManagement
                 LastGamePadStates[i] = CurrentGamePadStates[i];
 
                 CurrentKeyboardStates[i] = Keyboard.GetState();
-                CurrentGamePadStates[i] = GamePad.GetState((PlayerIndex)i);
+                CurrentGamePadStates[i] = LGM_Game.GamePad.GetState((PlayerIndex)i);
             }
         }
 
