@@ -45,7 +45,7 @@ namespace GameStateManagement
             Vector2 textPosition = new Vector2((viewport.Width - font.MeasureString(message).X) / 2,
                                                position.Y + introTexture.Height + 20);
 
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             spriteBatch.Draw(introTexture, position, colour);
             spriteBatch.DrawString(font, message, textPosition, colour);
             spriteBatch.End();

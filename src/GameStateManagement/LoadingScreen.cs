@@ -71,7 +71,7 @@ namespace GameStateManagement
                 Vector2 viewportSize = new Vector2(viewport.Width, viewport.Height);
                 Vector2 textPosition = (viewportSize - font.MeasureString(message)) / 2;
 
-                spriteBatch.Begin();
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
                 spriteBatch.DrawString(font, message, textPosition, new Color(255, 255, 255, (int)TransitionAlpha));
                 spriteBatch.End();
             }

@@ -97,7 +97,7 @@ namespace GameStateManagement
             // over 0.2 seconds.
             Color colour = new Color(255, 255, 255, (int)TransitionAlpha);
 
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             // Draw the background rectangle.
             spriteBatch.Draw(gradientTexture, msgBounds, colour);
