@@ -11,12 +11,19 @@ namespace GameStateManagement
         public BuyNowScreen()
             : base("Unlock every level with the full game!\nA button = buy\nB button = exit", false)
         {
-            Accepted += (sender, e) =>
-            {
-                if (e.PlayerIndex.CanBuyGame())
-                    Guide.ShowMarketplace(e.PlayerIndex);
-            };
-            Cancelled += (sender, e) => ScreenManager.Game.Exit();
+            Accepted += BuyNowScreenAccepted;
+            Cancelled += BuyNowScreenCancelled;
+        }
+
+        void BuyNowScreenAccepted(object sender, PlayerIndexEventArgs e)
+        {
+            if (e.PlayerIndex.CanBuyGame())
+                Guide.ShowMarketplace(e.PlayerIndex);
+        }
+
+        void BuyNowScreenCancelled(object sender, PlayerIndexEventArgs e)
+        {
+            ScreenManager.Game.Exit();
         }
     }
 }

@@ -40,10 +40,11 @@ namespace GameStateManagement
             {
                 ScreenManager.RemoveScreen(this);
 
+                // A screen given its own controlling player keeps it; the rest get this one's.
                 foreach (GameScreen screen in screensToLoad)
                 {
                     if (screen != null)
-                        ScreenManager.AddScreen(screen, ControllingPlayer);
+                        ScreenManager.AddScreen(screen, screen.ControllingPlayer ?? ControllingPlayer);
                 }
 
                 // A long load would otherwise make the game try to catch up on the time it took.

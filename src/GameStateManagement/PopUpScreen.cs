@@ -10,14 +10,20 @@ namespace GameStateManagement
             : base((result == 1 ? "Level complete!" : "Level lost: too few aliens were saved.") +
                    "\nA button = continue", false)
         {
-            Accepted += (sender, e) => ReturnToLevelSelect();
-            Cancelled += (sender, e) => ReturnToLevelSelect();
+            Accepted += ReturnToLevelSelect;
+            Cancelled += ReturnToLevelSelect;
         }
 
-        void ReturnToLevelSelect()
+        /// <summary>
+        /// The main menu is open to any pad, as at start; the level select listens to the player
+        /// who played the level.
+        /// </summary>
+        void ReturnToLevelSelect(object sender, PlayerIndexEventArgs e)
         {
+            LevelMenuScreen levelSelect = new LevelMenuScreen();
+            levelSelect.ControllingPlayer = ScreenManager.inGamePlayer;
             LoadingScreen.Load(ScreenManager, false, null,
-                               new BackgroundScreen(1), new MainMenuScreen(), new LevelMenuScreen());
+                               new BackgroundScreen(1), new MainMenuScreen(), levelSelect);
         }
     }
 }
