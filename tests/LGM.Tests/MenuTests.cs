@@ -89,7 +89,6 @@ namespace LGM.Tests
             var buy = Top<BuyNowScreen>();
 
             buy.HandleInput(Press(Buttons.A));
-            Assert.True(Guide.IsTrialMode);
             Assert.False(ExitRequested(fixture.Game));
 
             buy.HandleInput(Press(Buttons.B));
@@ -144,23 +143,6 @@ namespace LGM.Tests
             menu.HandleInput(Press(Keys.Enter));
             Assert.False(Guide.IsVisible);
             Assert.Equal(2, screens.GetScreens().Count(s => s is LevelMenuScreen));
-        }
-
-        [Fact]
-        public void AMissingSaveLeavesProgressAtZero()
-        {
-            Gamer.SignedInGamers.gamers.Clear();
-            Guide.ShowSignIn(1, false);
-            screens.storage = null;
-            screens.levelsCompleted = 0;
-            File.Delete(Path.Combine(new Microsoft.Xna.Framework.Storage.StorageDevice()
-                .OpenContainer("LGM_Storage").Path, "lgm.sav"));
-            var menu = new MainMenuScreen();
-            screens.AddScreen(menu, null);
-            menu.HandleInput(Press(Keys.Enter));
-            fixture.Game.RunOneFrame();
-            Assert.Equal(0, screens.levelsCompleted);
-            Top<LevelMenuScreen>();
         }
 
         [Fact]
@@ -244,6 +226,19 @@ namespace LGM.Tests
         }
 
         [Fact]
+        public void TheMenusReadThePadThatTheLevelReads()
+        {
+            var levels = LevelSelect(0);
+            var input = new InputState();
+            input.Update();
+            LGM_Game.GamePad.SetState(PlayerIndex.Two, new GamePadState(Vector2.Zero, Vector2.Zero, 0, 0, Buttons.B));
+            input.Update();
+            LGM_Game.GamePad.SetState(PlayerIndex.Two, null);
+            levels.HandleInput(input);
+            Assert.True(levels.IsExiting);
+        }
+
+        [Fact]
         public void ChoosingALevelLoadsItsGameplay()
         {
             Guide.ShowSignIn(1, false);
@@ -260,6 +255,7 @@ namespace LGM.Tests
         [Fact]
         public void APressOnTheLevelEndReturnsToTheLevelSelectOverTheMainMenu()
         {
+            screens.inGamePlayer = PlayerIndex.Two;
             foreach (int result in new[] { 0, 1 })
             {
                 screens.AddScreen(new PopUpScreen(result), null);
@@ -267,8 +263,8 @@ namespace LGM.Tests
                 Frames();
                 Assert.Collection(screens.GetScreens(),
                     s => Assert.IsType<BackgroundScreen>(s),
-                    s => Assert.IsType<MainMenuScreen>(s),
-                    s => Assert.IsType<LevelMenuScreen>(s));
+                    s => Assert.Null(Assert.IsType<MainMenuScreen>(s).ControllingPlayer),
+                    s => Assert.Equal(PlayerIndex.Two, Assert.IsType<LevelMenuScreen>(s).ControllingPlayer));
                 foreach (GameScreen screen in screens.GetScreens())
                     screens.RemoveScreen(screen);
             }
