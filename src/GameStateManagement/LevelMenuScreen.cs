@@ -149,14 +149,15 @@ namespace GameStateManagement
 
             if (input.IsMenuRight(ControllingPlayer))
             {
-                // The column step is half the entry count, rounded down. With 21 entries it is 10.
-                entryNo = selectedEntry + menuEntries.Count / 2;
+                // The column step is the left column's size, half the entry count rounded up, as
+                // Draw splits them. With 21 entries it is 11.
+                entryNo = selectedEntry + (menuEntries.Count + 1) / 2;
                 if (entryNo > levelsCompleted)
                 {
                     return;
                 }
                 int temp = selectedEntry;
-                selectedEntry += menuEntries.Count / 2;
+                selectedEntry += (menuEntries.Count + 1) / 2;
 
                 // A jump that would leave the list is undone, leaving the selection where it was.
                 if (selectedEntry >= menuEntries.Count || selectedEntry < 0)
@@ -166,13 +167,13 @@ namespace GameStateManagement
 
             if (input.IsMenuLeft(ControllingPlayer))
             {
-                entryNo = selectedEntry - menuEntries.Count / 2;
+                entryNo = selectedEntry - (menuEntries.Count + 1) / 2;
                 if (entryNo > levelsCompleted)
                 {
                     return;
                 }
                 int temp = selectedEntry;
-                selectedEntry -= menuEntries.Count / 2;
+                selectedEntry -= (menuEntries.Count + 1) / 2;
 
                 if (selectedEntry >= menuEntries.Count || selectedEntry < 0)
                     selectedEntry = temp;

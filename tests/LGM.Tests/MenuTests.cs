@@ -207,11 +207,12 @@ namespace LGM.Tests
             levels.HandleInput(Press(Keys.Up));
             Assert.Equal(1, Selected(levels));
 
+            // Right goes to the same row of the right column, which starts at 11.
             levels = LevelSelect(12);
             levels.HandleInput(Press(Keys.Right));
-            Assert.Equal(10, Selected(levels));
+            Assert.Equal(11, Selected(levels));
             levels.HandleInput(Press(Keys.Right));
-            Assert.Equal(10, Selected(levels));
+            Assert.Equal(11, Selected(levels));
             levels.HandleInput(Press(Keys.Left));
             Assert.Equal(0, Selected(levels));
         }
