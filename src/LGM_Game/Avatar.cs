@@ -606,16 +606,15 @@ namespace LGM_Game
 
         public void ReverseDirection()
         {
-            // An exact float match with 0.3f. A speed changed by updateAvatarSpeed never matches,
-            // so the avatar always ends up moving right at 0.3.
-            if (direction.X == 0.3f)
+            // The speed is kept, so one changed by updateAvatarSpeed survives the turn.
+            if (direction.X > 0)
             {
-                direction.X = -0.3f;
+                direction.X = -direction.X;
                 _avatarOrientation = AvatarOrientation.Left;
             }
             else
             {
-                direction.X = 0.3f;
+                direction.X = -direction.X;
                 _avatarOrientation = AvatarOrientation.Right;
             }
                 
