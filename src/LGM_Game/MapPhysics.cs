@@ -179,7 +179,7 @@ namespace LGM_Game
 
         /// <summary>
         /// Looks for any nonzero cell in the box from row yLoc up to row yLoc - height + 1. Returns
-        /// false when the start lies off the map.
+        /// false when the start lies off the map or nothing is found.
         /// </summary>
         public bool getHeight(int xLoc, int yLoc, int width, int height)
         {
@@ -208,7 +208,8 @@ namespace LGM_Game
                     break;
             }
 
-            if ( (retval[0] - yLoc) > 35)
+            // The scan runs upward, so a hit lies yLoc - row above the start; a miss is false.
+            if (!fin || (yLoc - retval[0]) > 35)
                 return false;
 
             return true;

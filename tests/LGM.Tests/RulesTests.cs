@@ -33,6 +33,8 @@ namespace LGM.Tests
             var physics = new MapPhysics(map);
             uint[] data = new uint[100 * 100];
             Assert.Equal(new[] { 60, 10 }, physics.getHeight(10, 0, 5));
+            Assert.True(physics.getHeight(10, 70, 5, 20));
+            Assert.False(physics.getHeight(10, 50, 5, 20));
 
             Texture2D stencil = Texture(10, 10, (x, y) => x < 5);
             physics.updateMapStructure(stencil, new Vector2(10, 55), ref data, ref map);
