@@ -448,8 +448,8 @@ namespace LGM_Game
             }
 
             // Action 7 works without a locked target; the negative sound below is only for other
-            // actions.
-            if (hud.actionIndex == 7)
+            // actions. Once everyone is armed, a select on a locked target was answered above.
+            if (hud.actionIndex == 7 && !(controller.targetLocked && suicideAll))
             {
                 if (this.controller.select())
                 {
@@ -575,13 +575,17 @@ namespace LGM_Game
             }
 
             hud.aliensIn += 1;
-            // Win is only declared here when enough aliens were saved; a loss is only decided when
-            // the last alien dies in updateScene.
+            // When this save brings the count to zero the level ends here: won when enough aliens
+            // were saved, else lost, as updateScene decides it on the last death.
             if ((numberOfAliens - (this.hud.aliensIn + this.deadAliens)) <= 0 && (hud.aliensIn >= hud.aliensRequired))
             {
                 screenManager.AddScreen(new PopUpScreen(1), null);
                 _levelIndex++;
                 screenManager.saveProgess(_levelIndex, controller.activePlayer);
+            }
+            else if ((numberOfAliens - (this.hud.aliensIn + this.deadAliens)) <= 0)
+            {
+                screenManager.AddScreen(new PopUpScreen(0), null);
             }
         }
 
