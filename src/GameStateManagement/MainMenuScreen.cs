@@ -151,7 +151,9 @@ namespace GameStateManagement
             {
                 try
                 {
-                    StorageContainer container = device.OpenContainer("LGM_Storage");
+                    // Both the container and the file are released on every way out: no file, a
+                    // read, or an unreadable save.
+                    using StorageContainer container = device.OpenContainer("LGM_Storage");
                     string filename = Path.Combine(container.Path, SAVE_FILENAME);
                     // A first run has no save file, which is reported as a failed load rather than
                     // an error.
@@ -161,7 +163,7 @@ namespace GameStateManagement
                     }
 
                     // Open the file
-                    FileStream fs = File.Open(filename, FileMode.Open, FileAccess.Read);
+                    using FileStream fs = File.Open(filename, FileMode.Open, FileAccess.Read);
 
                     // Read the data from the file
                     XmlSerializer x = new XmlSerializer(typeof(SaveGameData));
@@ -169,10 +171,6 @@ namespace GameStateManagement
                     // copied into the screen manager.
                     SaveGameData loadedGame = (SaveGameData)x.Deserialize(fs);
                     this.ScreenManager.levelsCompleted = loadedGame.Level;
-                    fs.Close();
-
-                    // Dispose the container
-                    container.Dispose();
                     return true;
                 }
                 catch (Exception)
