@@ -394,6 +394,9 @@ namespace LGM_Game
                     if (climbInstance == null)
                     {
                         climbInstance = sfx[5].CreateInstance();
+                    }
+                    if (climbInstance.State == SoundState.Stopped)
+                    {
                         climbInstance.Play();
                     }
 
@@ -497,6 +500,8 @@ namespace LGM_Game
 
                     if (actionMovement.Y > cutDepth.Y)
                     {
+                        // The grounded count starts again for the next drill.
+                        drillFail = 0;
                         actionRunning = false;
                         actionSprites[selectedAction].Animations[actionSprites[selectedAction].CurrentAnimation].Reset();
                         actionMovement = Vector2.Zero;

@@ -83,7 +83,7 @@ namespace LGM.Tests
         }
 
         /// <summary>Puts the cursor on the alien and presses A, as a player aiming with the stick.</summary>
-        public void Aim(Avatar alien, Buttons buttons = Buttons.A)
+        public void Aim(Avatar alien, Buttons buttons = Buttons.A, int after = 20)
         {
             float camera = MathHelper.Clamp(640 - alien.position.X, 1280 - Map.width, 0);
             Helpers.SetField(Scene, "cameraOffset", camera);
@@ -92,7 +92,7 @@ namespace LGM.Tests
             Pad(buttons);
             Frames(1);
             Pad();
-            Frames(20);
+            Frames(after);
         }
 
         /// <summary>Chooses the action on the wheel and gives it to the alien.</summary>
