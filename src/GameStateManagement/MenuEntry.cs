@@ -199,16 +199,16 @@ namespace GameStateManagement
         /// </summary>
         public virtual int GetHeight(MenuScreen screen)
         {
-            // "small" measures with ItemFontSmall, the same font Draw uses for it. Every other
-            // value, including null, measures with Font.
+            // Each value measures with the font Draw uses for it: ItemFontSmall for "small",
+            // ItemFont for every other value, including null.
             switch (menuText)
             {
                 case "regular":
-                    return screen.ScreenManager.Font.LineSpacing;
+                    return screen.ScreenManager.ItemFont.LineSpacing;
                 case "small":
                     return screen.ScreenManager.ItemFontSmall.LineSpacing;
                 default:
-                    return screen.ScreenManager.Font.LineSpacing;
+                    return screen.ScreenManager.ItemFont.LineSpacing;
             }
         }
 

@@ -303,10 +303,9 @@ namespace LGM_Game
         public void updateHud(GameTime gameTime, Controller controller, bool bPaused)
         {
             // doors 8px per frame
-            if (doorWaitTime.Seconds > 0) { doorWaitTime = doorWaitTime.Subtract(gameTime.ElapsedGameTime); }
-            // TimeSpan.Seconds is the whole-seconds component, so this turns true once under one
-            // second remains, not at zero. The doors then move 8px per update until 1280px apart.
-            if (doorWaitTime.Seconds <= 0)
+            if (doorWaitTime > TimeSpan.Zero) { doorWaitTime = doorWaitTime.Subtract(gameTime.ElapsedGameTime); }
+            // Once the whole wait has run out, the doors move 8px per update until 1280px apart.
+            if (doorWaitTime <= TimeSpan.Zero)
             {
                 if (doorOffset.X < 1280)
                 {
