@@ -75,8 +75,10 @@ namespace LGM.Tests
         {
             var play = Start(2);
             Avatar first = play.Aliens[0];
+            first.updateAvatarSpeed(2);
             play.Until(() => first.avatarOrientation == Avatar.AvatarOrientation.Left);
             Assert.InRange(first.position.X, 680, 700);
+            Assert.Equal(-0.6f, first.Direction.X, 0.001f);
             play.Until(() => play.Aliens[0] == null, 60);
             Assert.Equal(1, Field<int>(play.Scene, "deadAliens"));
         }
@@ -184,6 +186,15 @@ namespace LGM.Tests
             play.Until(() => !alien.actionRunning());
             Assert.False(Solid(play, alien.position.X + 5, 515));
             play.Until(() => alien.position.Y == 576);
+
+            // On bricks, which a drill cannot cut, it gives up after 20 grounded frames.
+            play.Map.physics.addData((int)alien.position.X - 20, alien.getHeight() + 5, 60, 5);
+            play.Wheel(0);
+            play.Aim(alien, after: 0);
+            int frames = 0;
+            for (; alien.actionRunning(); frames++)
+                play.Frames(1);
+            Assert.Equal(20, frames);
         }
 
         [Fact]
@@ -328,6 +339,14 @@ namespace LGM.Tests
             var play = Start(5);
             play.Screens.levelsCompleted = 5;
             play.Until(() => play.Screens.GetScreens().Any(), 90);
+            Assert.StartsWith("Level lost", Field<string>(Assert.Single(play.Screens.GetScreens()), "message"));
+            Assert.Equal(5, play.Screens.levelsCompleted);
+
+            // The last alien saved with too few in ends the level too.
+            play = Start(1);
+            play.Hud.aliensRequired = 6;
+            play.Until(() => play.Screens.GetScreens().Any(), 90);
+            Assert.Equal(5, play.Saved);
             Assert.StartsWith("Level lost", Field<string>(Assert.Single(play.Screens.GetScreens()), "message"));
             Assert.Equal(5, play.Screens.levelsCompleted);
         }
