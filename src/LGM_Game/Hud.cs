@@ -125,9 +125,9 @@ namespace LGM_Game
             #region actions
             if (actions[0] > 0)
             {
-                SpriteAnimation test1 = new SpriteAnimation(960, 192, 5, 0, 0);
+                SpriteAnimation anim = new SpriteAnimation(960, 192, 5, 0, 0);
                 actionIconSprites[0] = new AnimatingSprite();
-                actionIconSprites[0].Animations.Add("Drill", test1);
+                actionIconSprites[0].Animations.Add("Drill", anim);
                 actionIconSprites[0].Position = Vector2.Zero;
                 actionIconSprites[0].Texture = content.Load<Texture2D>("actionIcons/Icon_Drill_SpriteSheet");
                 actionIconSprites[0].Animations["Drill"].FramesPerSecond = 5;
@@ -138,9 +138,9 @@ namespace LGM_Game
             else { actionIcons[0] = content.Load<Texture2D>("actionIcons/Icon_Blank"); }
             if (actions[1] > 0)
             {
-                SpriteAnimation test1 = new SpriteAnimation(2496, 192, 13, 0, 0);
+                SpriteAnimation anim = new SpriteAnimation(2496, 192, 13, 0, 0);
                 actionIconSprites[1] = new AnimatingSprite();
-                actionIconSprites[1].Animations.Add("Block", test1);
+                actionIconSprites[1].Animations.Add("Block", anim);
                 actionIconSprites[1].Position = Vector2.Zero;
                 actionIconSprites[1].Texture = content.Load<Texture2D>("actionIcons/Icon_Stop_SpriteSheet");
                 actionIconSprites[1].Animations["Block"].FramesPerSecond = 9;
@@ -151,9 +151,9 @@ namespace LGM_Game
             else { actionIcons[1] = content.Load<Texture2D>("actionIcons/Icon_Blank"); }
             if (actions[2] > 0)
             {
-                SpriteAnimation test1 = new SpriteAnimation(960, 192, 5, 0, 0);
+                SpriteAnimation anim = new SpriteAnimation(960, 192, 5, 0, 0);
                 actionIconSprites[2] = new AnimatingSprite();
-                actionIconSprites[2].Animations.Add("Bomb", test1);
+                actionIconSprites[2].Animations.Add("Bomb", anim);
                 actionIconSprites[2].Position = Vector2.Zero;
                 actionIconSprites[2].Texture = content.Load<Texture2D>("actionIcons/Icon_Bomb_SpriteSheet");
                 actionIconSprites[2].Animations["Bomb"].FramesPerSecond = 9;
@@ -164,9 +164,9 @@ namespace LGM_Game
             else { actionIcons[2] = content.Load<Texture2D>("actionIcons/Icon_Blank"); }
             if (actions[3] > 0)
             {
-                SpriteAnimation test1 = new SpriteAnimation(1920, 192, 10, 0, 0);
+                SpriteAnimation anim = new SpriteAnimation(1920, 192, 10, 0, 0);
                 actionIconSprites[3] = new AnimatingSprite();
-                actionIconSprites[3].Animations.Add("Laser", test1);
+                actionIconSprites[3].Animations.Add("Laser", anim);
                 actionIconSprites[3].Position = Vector2.Zero;
                 actionIconSprites[3].Texture = content.Load<Texture2D>("actionIcons/Icon_LaserCanon_SpriteSheet");
                 actionIconSprites[3].Animations["Laser"].FramesPerSecond = 9;
@@ -177,9 +177,9 @@ namespace LGM_Game
             else { actionIcons[3] = content.Load<Texture2D>("actionIcons/Icon_Blank"); }
             if (actions[4] > 0)
             {
-                SpriteAnimation test1 = new SpriteAnimation(3072, 192, 16, 0, 0);
+                SpriteAnimation anim = new SpriteAnimation(3072, 192, 16, 0, 0);
                 actionIconSprites[4] = new AnimatingSprite();
-                actionIconSprites[4].Animations.Add("JetPack", test1);
+                actionIconSprites[4].Animations.Add("JetPack", anim);
                 actionIconSprites[4].Position = Vector2.Zero;
                 actionIconSprites[4].Texture = content.Load<Texture2D>("actionIcons/Icon_JetPack_SpriteSheet");
                 actionIconSprites[4].Animations["JetPack"].FramesPerSecond = 9;
@@ -190,9 +190,9 @@ namespace LGM_Game
             else { actionIcons[4] = content.Load<Texture2D>("actionIcons/Icon_Blank"); }
             if (actions[5] > 0)
             {
-                SpriteAnimation test1 = new SpriteAnimation(2112, 192, 11, 0, 0);
+                SpriteAnimation anim = new SpriteAnimation(2112, 192, 11, 0, 0);
                 actionIconSprites[5] = new AnimatingSprite();
-                actionIconSprites[5].Animations.Add("Climb", test1);
+                actionIconSprites[5].Animations.Add("Climb", anim);
                 actionIconSprites[5].Position = Vector2.Zero;
                 actionIconSprites[5].Texture = content.Load<Texture2D>("actionIcons/Icon_Climb_SpriteSheet");
                 actionIconSprites[5].Animations["Climb"].FramesPerSecond = 9;
@@ -203,9 +203,9 @@ namespace LGM_Game
             else { actionIcons[5] = content.Load<Texture2D>("actionIcons/Icon_Blank"); }
             if (actions[6] > 0)
             {
-                SpriteAnimation test1 = new SpriteAnimation(3264, 192, 17, 0, 0);
+                SpriteAnimation anim = new SpriteAnimation(3264, 192, 17, 0, 0);
                 actionIconSprites[6] = new AnimatingSprite();
-                actionIconSprites[6].Animations.Add("Materialise", test1);
+                actionIconSprites[6].Animations.Add("Materialise", anim);
                 actionIconSprites[6].Position = Vector2.Zero;
                 actionIconSprites[6].Texture = content.Load<Texture2D>("actionIcons/Icon_BlockMaterialize_SpriteSheet");
                 actionIconSprites[6].Animations["Materialise"].FramesPerSecond = 9;
@@ -215,9 +215,9 @@ namespace LGM_Game
             }
             else { actionIcons[6] = content.Load<Texture2D>("actionIcons/Icon_Blank"); }
             {
-                SpriteAnimation test1 = new SpriteAnimation(3456, 192, 18, 0, 0);
+                SpriteAnimation anim = new SpriteAnimation(3456, 192, 18, 0, 0);
                 actionIconSprites[7] = new AnimatingSprite();
-                actionIconSprites[7].Animations.Add("Suicide", test1);
+                actionIconSprites[7].Animations.Add("Suicide", anim);
                 actionIconSprites[7].Position = Vector2.Zero;
                 actionIconSprites[7].Texture = content.Load<Texture2D>("actionIcons/Icon_Suicide_SpriteSheet");
                 actionIconSprites[7].Animations["Suicide"].FramesPerSecond = 9;
