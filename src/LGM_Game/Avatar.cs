@@ -268,8 +268,8 @@ namespace LGM_Game
             // Movement and collisions run first, so the zone and teleport checks below use this
             // frame's bounds.
             updateAvatar(map, gameTime); 
-            BoundingBox logo = map.getDoorZone();
-            if (logo.Intersects(torsoBounds))
+            BoundingBox doorZone = map.getDoorZone();
+            if (doorZone.Intersects(torsoBounds))
             {
                 scene.openExit();
             }
@@ -500,11 +500,11 @@ namespace LGM_Game
         {
             // The map returns [terrain height, terrain x location]. A negative height means there
             // is no ground.
-            int[] yet = map.getHeight((int)position.X, (int)position.Y, 10);
-            terrainHeight = yet[0];
-            terrainLoc = yet[1];
+            int[] terrain = map.getHeight((int)position.X, (int)position.Y, 10);
+            terrainHeight = terrain[0];
+            terrainLoc = terrain[1];
             // The ceiling is sampled 4 right of and 10 below the torso corner.
-            int cE = map.getCeiling((int)position.X + 4, (int)position.Y + 10, 1);
+            int ceiling = map.getCeiling((int)position.X + 4, (int)position.Y + 10, 1);
             
             // Ground below the feet, or no ground at all, means the avatar is airborne. Climbers
             // are held in place against the wall.
@@ -537,24 +537,24 @@ namespace LGM_Game
                         status = AvatarStatus.Climbing;
                         // A ceiling within 40 of the feet blocks the climb: the avatar steps 5
                         // back, turns round and falls.
-                        if (getHeight() - cE <= 40)
+                        if (getHeight() - ceiling <= 40)
                         {
                             status = AvatarStatus.Falling;
                             grounded = false;
                             bLastGrounded = false;
                            
-                            Vector2 y = position;
+                            Vector2 stepBack = position;
                             if (avatarOrientation == AvatarOrientation.Right)
-                                y.X -= 5;
+                                stepBack.X -= 5;
                             else
-                                y.X += 5;
-                            setPosition(y);
+                                stepBack.X += 5;
+                            setPosition(stepBack);
                             ReverseDirection();
                             // The terrain is sampled again just under the ceiling, so the fall
                             // lands against that height.
-                            int[] erm = map.getHeight((int)position.X, cE + 40, 1);
-                            terrainHeight = erm[0];
-                            terrainLoc = erm[1];
+                            int[] underCeiling = map.getHeight((int)position.X, ceiling + 40, 1);
+                            terrainHeight = underCeiling[0];
+                            terrainLoc = underCeiling[1];
                         }
                     }
                 }
