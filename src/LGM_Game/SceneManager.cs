@@ -148,7 +148,7 @@ namespace LGM_Game
             controller.activePlayer = screenManager.inGamePlayer;
             // The gamertag is captured at creation; updateScene returns to the main menu if a
             // different gamer signs in on this controller.
-            gamerName = Gamer.SignedInGamers[(PlayerIndex)controller.activePlayer].Gamertag;
+            gamerName = Gamer.SignedInGamers[controller.activePlayer].Gamertag;
         }
         #endregion
 
@@ -171,8 +171,8 @@ namespace LGM_Game
             aliens = new Avatar[numberOfAliens];
             this.map = new Map(content, level._map);
             background = content.Load<Texture2D>(level._back);
-            spawnLocation = new Vector2((float)level._startX, (float)level._startY);
-            saveLocation = new Vector2((float)level._endX, (float)level._endY);
+            spawnLocation = new Vector2(level._startX, level._startY);
+            saveLocation = new Vector2(level._endX, level._endY);
             spawnRate = new TimeSpan(0, 0, level._spawnRate);
             // First spawn comes one second after the level starts: spawnTime begins at spawnRate
             // minus one second, so addAlien fires once spawnTime has grown by one more second.
@@ -235,10 +235,10 @@ namespace LGM_Game
         {
             // With nobody signed in the scene does not update, and the sign-in guide is shown once
             // if not already visible.
-            if (!checkSignedIn((PlayerIndex)controller.activePlayer))
+            if (!checkSignedIn(controller.activePlayer))
                 return;
 
-            if (Gamer.SignedInGamers[(PlayerIndex)controller.activePlayer].Gamertag != gamerName)
+            if (Gamer.SignedInGamers[controller.activePlayer].Gamertag != gamerName)
             {
                 LoadingScreen.Load(screenManager, false, null, new BackgroundScreen(1), new MainMenuScreen());
             }
